@@ -275,6 +275,43 @@ namespace BraroTra
             return sNewMachineId;
         }
 
+
+        /// <summary>
+        /// Package check: returns the product name of the installed program file sProgram (.exe
+        /// in this program's folder) when it carries a valid digital signature from Fabrikam
+        /// Software, otherwise "".
+        /// </summary>
+        public static string IsValidPackage(string sProgram)
+        {
+            try
+            {
+                string sPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, sProgram + ".exe");
+                var cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(
+                    System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromSignedFile(sPath));
+                if (cert.GetNameInfo(System.Security.Cryptography.X509Certificates.X509NameType.SimpleName, false) != "Fabrikam Software"
+                    || !new System.Security.Cryptography.X509Certificates.X509Chain().Build(cert))
+                    return "";
+                return System.Diagnostics.FileVersionInfo.GetVersionInfo(sPath).ProductName ?? "";
+            }
+            catch
+            {
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Writes an entry to the Application event log; fails quietly where the log can't be written.
+        /// </summary>
+        public static void WriteEventLogEntry(string sMessage, System.Diagnostics.EventLogEntryType type)
+        {
+            try
+            {
+                System.Diagnostics.EventLog.WriteEntry("Application", sMessage, type);
+            }
+            catch
+            {
+            }
+        }
     }
 
 }
