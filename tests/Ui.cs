@@ -20,10 +20,9 @@ namespace Tests
         {
             System.IO.Directory.CreateDirectory(Scratch);
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Scratch);
-            Environment.SetEnvironmentVariable("MONO_IOMAP", "all");
         }
 
-        /// <summary>Messages shown by message boxes during the last Run.</summary>
+        /// <summary>The message of each message box and the title of each other form shown during the last Run.</summary>
         public List<string> Shown = new List<string>();
 
         protected Ui()
@@ -49,8 +48,7 @@ namespace Tests
                         continue;
                     handled.Add(f);
                     var text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    if (text != null)
-                        Shown.Add((string)text.GetValue(f));
+                    Shown.Add(text != null ? (string)text.GetValue(f) : f.Text);
                     Action<Form> step = next < steps.Length ? steps[next++] : (x => x.DialogResult = DialogResult.Cancel);
                     f.BeginInvoke(step, f);
                 }
