@@ -55,8 +55,8 @@ namespace Tests
         [Fact]
         public void UnsignedPackageIsRefused()
         {
-            System.IO.File.Copy(typeof(License).Assembly.Location, System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Unsigned.exe"), true);
-            Assert.Equal("", License.IsValidPackage("Unsigned"));
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "RMSEmailReceiptsConfig.exe")));
+            Assert.Equal("", License.IsValidPackage("RMSEmailReceiptsConfig"));
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Tests
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    if (!f.Modal || !f.Visible || handled.Contains(f))
+                    if (!f.Modal || !f.Visible || !f.Enabled || handled.Contains(f))
                         continue;
                     handled.Add(f);
                     var text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);

@@ -9,6 +9,7 @@ using System.Data.SqlClient;
 using Microsoft.Win32;
 using System.Xml;
 using System.IO;
+using EmailReceiptsAddin;
 
 namespace RMSEmailReceiptsConfig
 {
