@@ -300,13 +300,13 @@ namespace BraroTra
         }
 
         /// <summary>
-        /// Writes an entry to the Application event log; fails quietly where the log can't be written.
+        /// Writes an entry for this program to the event log; fails quietly where the log can't be written.
         /// </summary>
         public static void WriteEventLogEntry(string sMessage, System.Diagnostics.EventLogEntryType type)
         {
             try
             {
-                System.Diagnostics.EventLog.WriteEntry("Application", sMessage, type);
+                System.Diagnostics.EventLog.WriteEntry(AppDomain.CurrentDomain.FriendlyName, sMessage, type);
             }
             catch
             {
