@@ -17,6 +17,7 @@ namespace SqlServer
     public static class Program
     {
         static string user, password;
+        static readonly Regex Keyword = new Regex(@"\G(IF|ELSE)\b", RegexOptions.IgnoreCase);
         static SqliteConnection db;
 
         public static void Main(string[] args)
@@ -238,7 +239,7 @@ namespace SqlServer
                 if (quoted)
                     continue;
                 depth += c == '(' ? 1 : c == ')' ? -1 : 0;
-                bool keyword = depth == 0 && i > start && Regex.IsMatch(sql.Substring(i), @"^(IF|ELSE)\b", RegexOptions.IgnoreCase)
+                bool keyword = depth == 0 && i > start && Keyword.IsMatch(sql, i)
                     && (i == 0 || !char.IsLetterOrDigit(sql[i - 1]) && sql[i - 1] != '_' && sql[i - 1] != '@');
                 if ((c == ';' && depth == 0) || keyword)
                 {
