@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Management;
+using System.Security.Cryptography.X509Certificates;
 
 namespace BraroTra
 {
@@ -275,7 +276,6 @@ namespace BraroTra
             return sNewMachineId;
         }
 
-
         /// <summary>
         /// Package check: returns the product name of the installed program file sProgram (.exe
         /// in this program's folder) when it carries a valid digital signature from Fabrikam
@@ -286,10 +286,8 @@ namespace BraroTra
             try
             {
                 string sPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, sProgram + ".exe");
-                var cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(
-                    System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromSignedFile(sPath));
-                if (cert.GetNameInfo(System.Security.Cryptography.X509Certificates.X509NameType.SimpleName, false) != "Fabrikam Software"
-                    || !new System.Security.Cryptography.X509Certificates.X509Chain().Build(cert))
+                var cert = new X509Certificate2(X509Certificate.CreateFromSignedFile(sPath));
+                if (cert.GetNameInfo(X509NameType.SimpleName, false) != "Fabrikam Software" || !new X509Chain().Build(cert))
                     return "";
                 return System.Diagnostics.FileVersionInfo.GetVersionInfo(sPath).ProductName ?? "";
             }
