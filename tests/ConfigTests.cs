@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -23,16 +22,7 @@ namespace Tests
         static string Text(Form f, string box) => Get<TextBox>(f, box).Text;
         static void Type(Form f, string box, string text) => Get<TextBox>(f, box).Text = text;
 
-        static string Setting(string field)
-        {
-            using (var conn = new SqlConnection(Servers.ConnectionString))
-            {
-                conn.Open();
-                var cmd = new SqlCommand("SELECT Setting FROM TRSEmailReceiptSettings WHERE Field = @F", conn);
-                cmd.Parameters.AddWithValue("@F", field);
-                return (string)cmd.ExecuteScalar();
-            }
-        }
+        static string Setting(string field) => (string)Servers.Sql("SELECT Setting FROM TRSEmailReceiptSettings WHERE Field = @P0", field);
 
         [Fact]
         public void LoadShowsStoredSettingsAndCreatesTables()
@@ -187,7 +177,7 @@ namespace Tests
                 Fill(f, rdl, logo, "3, 5");
             });
             Assert.Equal(DialogResult.OK, result);
-            Assert.Equal(15, CountSettings());
+            Assert.Equal("15", Servers.Sql("SELECT COUNT(*) FROM TRSEmailReceiptSettings"));
             Assert.Equal("Your receipt", Setting("Email Subject"));
             Assert.Equal("pw", SydaNia.Lib.Decode(Setting("Email password")));
             Assert.NotEqual("pw", Setting("Email password"));
@@ -201,15 +191,6 @@ namespace Tests
             var image = x.GetElementsByTagName("Image")[0];
             Assert.Equal("=\"file:///" + logo + "\"", image["Value"].InnerText);
             Assert.Equal("false", image["Visibility"]["Hidden"].InnerText);
-        }
-
-        static int CountSettings()
-        {
-            using (var conn = new SqlConnection(Servers.ConnectionString))
-            {
-                conn.Open();
-                return int.Parse(new SqlCommand("SELECT COUNT(*) FROM TRSEmailReceiptSettings", conn).ExecuteScalar().ToString());
-            }
         }
 
         [Fact]

@@ -45,7 +45,8 @@ namespace Tests
             k.SetValue("DB Timeout", "5");
         }
 
-        public static void Sql(string sql, params string[] pars)
+        /// <summary>Runs sql with parameters @P0, @P1, ...; returns the first column of the first row, if any.</summary>
+        public static object Sql(string sql, params string[] pars)
         {
             using (var conn = new SqlConnection(ConnectionString))
             {
@@ -53,7 +54,7 @@ namespace Tests
                 var cmd = new SqlCommand(sql, conn);
                 for (int i = 0; i < pars.Length; i++)
                     cmd.Parameters.Add("@P" + i, SqlDbType.NVarChar).Value = pars[i];
-                cmd.ExecuteNonQuery();
+                return cmd.ExecuteScalar();
             }
         }
 
