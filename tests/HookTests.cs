@@ -53,11 +53,12 @@ namespace Tests
         }
 
         [Fact]
-        public void WithoutQTheClosingMessageShows()
+        public void WithoutQTheClosingMessageShowsAndAMissingHookListIsCreated()
         {
-            Key(@"Store Operations\Hooks").SetValue("Count", "0");
+            Key("Store Operations");
             Run(() => Main("HooksIn"), Ok);
             Assert.Equal(new[] { "RMS Registry Hooks Added" }, Shown);
+            Assert.Equal("1", Hooks().GetValue("Count"));
         }
     }
 }

@@ -186,7 +186,7 @@ namespace HooksIn
                 System.Windows.Forms.MessageBox.Show("There appears to be a problem in the registry. Cannot load registry settings. (Retail Management System)");
                 return;
             }
-            k = k.OpenSubKey("Store Operations");
+            k = k.OpenSubKey("Store Operations", true);
             if (k == null)
             {
                 System.Windows.Forms.MessageBox.Show("There appears to be a problem in the registry. Cannot load registry settings. (Store Operations)");
@@ -194,7 +194,8 @@ namespace HooksIn
             }
 
             RegistryKey hKey;
-            hKey = k.OpenSubKey("Hooks", true);
+            // Opens the hook list, or creates it when the POS has none yet.
+            hKey = k.CreateSubKey("Hooks");
             // "Count" is read as a string value, so the cast requires it to be stored as REG_SZ; a
             // missing value casts to null and Convert.ToInt32 gives 0, so numbering would start at
             // 000.

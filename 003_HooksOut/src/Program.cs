@@ -82,7 +82,8 @@ namespace HooksOut
             }
             // Opened writable because RemoveHook rewrites subkeys and Count.
             RegistryKey AddinKey = Key.OpenSubKey("Hooks", true);
-            int count = Convert.ToInt32((string)AddinKey.GetValue("Count"));
+            // Without a Hooks key there is nothing to remove.
+            int count = AddinKey == null ? 0 : Convert.ToInt32((string)AddinKey.GetValue("Count"));
             for (int i = 0; i < count; i++)
             {
                 // Hook subkeys are named by their index padded to three digits, so 7 becomes
