@@ -67,13 +67,13 @@ namespace Tests
             Config(Ok, f =>
             {
                 shownPassword = Text(f, "tbPassword");
-                Type(f, "tbPassword", "secret");
+                Type(f, "tbPassword", "se;cret");
                 Click(f, "btnOK");
             }, f => f.Close());
             Assert.Equal(new[] { "Database connection failed", "Database Setup", "RMS Email Receipts Addin Configuration" }, Shown);
             Assert.Equal("wrong", shownPassword);
             var k = Key(@"Add Ins\RMSEmailReceiptsConfig");
-            Assert.Equal("secret", SydaNia.Lib.Decode((string)k.GetValue("RMS Password")));
+            Assert.Equal("se;cret", SydaNia.Lib.Decode((string)k.GetValue("RMS Password")));
             Assert.Equal(Servers.SqlInstance, k.GetValue("RMS Instance"));
         }
 
@@ -167,7 +167,8 @@ namespace Tests
             Servers.Registry();
             Servers.Settings();
             string rdl = Path.Combine(Ui.Scratch, "Receipt.rdl"), logo = Path.Combine(Ui.Scratch, "logo.png");
-            File.Copy(Path.Combine(Exe, "RMSReceipt.rdl"), rdl, true);
+            string shipped = File.ReadAllText(Path.Combine(Exe, "RMSReceipt.rdl"));
+            File.WriteAllText(rdl, shipped.Replace(" FROM TransactionEntry", "\nFROM TransactionEntry"));
             File.WriteAllText(logo, "");
             var result = Config(f =>
             {
@@ -191,6 +192,14 @@ namespace Tests
             var image = x.GetElementsByTagName("Image")[0];
             Assert.Equal("=\"file:///" + logo + "\"", image["Value"].InnerText);
             Assert.Equal("false", image["Visibility"]["Hidden"].InnerText);
+            Assert.StartsWith("SELECT Description, Quantity, Price\nFROM", x.GetElementsByTagName("CommandText")[1].InnerText);
+
+            // A template whose images have another name is saved unchanged.
+            string other = shipped.Replace("\"LogoImage\"", "\"Banner\"");
+            File.WriteAllText(rdl, other);
+            Assert.Equal(DialogResult.OK, Config(f => { Fill(f, rdl, logo); f.Close(); }));
+            Assert.Equal(new[] { "RMS Email Receipts Addin Configuration" }, Shown);
+            Assert.Equal(other, File.ReadAllText(rdl));
         }
 
         [Fact]

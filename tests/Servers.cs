@@ -18,8 +18,8 @@ namespace Tests
         static Servers()
         {
             string db = Path.Combine(Ui.Scratch, "rms.db");
-            new Thread(() => SqlServer.Program.Main(new[] { SqlInstance.Split(',')[1], "sa", "secret", db })) { IsBackground = true }.Start();
-            ConnectionString = "User ID=sa;server=" + SqlInstance + ";Password=secret;Database=rms;Connect Timeout=5;";
+            new Thread(() => SqlServer.Program.Main(new[] { SqlInstance.Split(',')[1], "sa", "se;cret", db })) { IsBackground = true }.Start();
+            ConnectionString = "User ID=sa;server=" + SqlInstance + ";Password='se;cret';Database=rms;Connect Timeout=5;";
             for (int i = 0; i < 100; i++)
                 try { new TcpClient("127.0.0.1", int.Parse(SqlInstance.Split(',')[1])).Close(); break; }
                 catch (SocketException) { Thread.Sleep(50); }
@@ -35,7 +35,7 @@ namespace Tests
         }
 
         /// <summary>Writes the connection values where the add-in and the configuration program read them.</summary>
-        public static void Registry(string password = "secret")
+        public static void Registry(string password = "se;cret")
         {
             var k = Ui.Key(@"Add Ins\RMSEmailReceiptsConfig");
             k.SetValue("RMS Username", "sa");

@@ -37,7 +37,8 @@ namespace RMSEmailReceiptsConfig
             sserver = tbServer.Text;
             sdb = tbDatabase.Text;
             sdbTimeout = tbTimeout.Text;
-            ConnectionString = "integrated security=false;User ID=" + susername + ";server=" + sserver + ";Password=" + unencryptedpwd + ";persist security info=False;Database=" + sdb + ";Connect Timeout=" + sdbTimeout + ";";
+            ConnectionString = new System.Data.Common.DbConnectionStringBuilder { ["integrated security"] = false, ["User ID"] = susername, ["server"] = sserver, ["Password"] = unencryptedpwd,
+                ["persist security info"] = false, ["Database"] = sdb, ["Connect Timeout"] = sdbTimeout }.ConnectionString;
             try
             {
                 RegistryKey rk = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Retail Management System\Add Ins\RMSEmailReceiptsConfig");

@@ -320,7 +320,9 @@ namespace RMSEmailReceiptsConfig
 
         void UpdateConnectionString()
         {
-            ConnectionString = "integrated security=false;User ID=" + susername + ";server=" + sserver + ";Password=" + unencryptedpwd + ";persist security info=False;Database=" + sdb + ";Connect Timeout=" + sdbTimeout + ";";
+            // The builder quotes a value holding ';', '=' or quotes, so it stays one value.
+            ConnectionString = new System.Data.Common.DbConnectionStringBuilder { ["integrated security"] = false, ["User ID"] = susername, ["server"] = sserver, ["Password"] = unencryptedpwd,
+                ["persist security info"] = false, ["Database"] = sdb, ["Connect Timeout"] = sdbTimeout }.ConnectionString;
         }
 
         /// <summary>
@@ -521,6 +523,11 @@ namespace RMSEmailReceiptsConfig
                     }
                 }
             }
+            // A template with no LogoImage element is left untouched too.
+            if (imageNodeToChange == null)
+            {
+                return;
+            }
             foreach (XmlNode inner in imageNodeToChange.ChildNodes)
             {
                 if (inner.Name == "Value")
@@ -579,7 +586,7 @@ namespace RMSEmailReceiptsConfig
             {
                 char c;
                 c = sWritten[i];
-                if (c == 10)
+                if (c == 10 && !gotAngle)
                 {
                     gotAngle = true;
                     continue;

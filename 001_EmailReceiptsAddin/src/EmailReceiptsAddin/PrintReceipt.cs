@@ -41,7 +41,7 @@ namespace EmailReceiptsAddin {
                     )
                     return true;
                 //don't run for return
-                if (qs.Transaction.TransactionType != TransactionTypeEnum.Sales && qs.Transaction.TotalPurchased <= 0)
+                if (qs.Transaction.TotalPurchased <= 0)
                     return true;
 
                 if (!IsLicensed()) {
@@ -368,8 +368,9 @@ namespace EmailReceiptsAddin {
                 MessageBox.Show(ex.Message, AddinName);
                 return false;
             }
-            ConnectionString = "integrated security=false;User ID=" + sRMSUser + ";server=" + sInstance + ";Password="
-                            + sRMSPass + ";persist security info=False;Database=" + sDatabase + ";Connect Timeout=" + sTimeout + ";";
+            // The builder quotes a value holding ';', '=' or quotes, so it stays one value.
+            ConnectionString = new System.Data.Common.DbConnectionStringBuilder { ["integrated security"] = false, ["User ID"] = sRMSUser, ["server"] = sInstance,
+                ["Password"] = sRMSPass, ["persist security info"] = false, ["Database"] = sDatabase, ["Connect Timeout"] = sTimeout }.ConnectionString;
             return true;
         }
 
