@@ -37,8 +37,7 @@ namespace RMSEmailReceiptsConfig
             sserver = tbServer.Text;
             sdb = tbDatabase.Text;
             sdbTimeout = tbTimeout.Text;
-            ConnectionString = new System.Data.Common.DbConnectionStringBuilder { ["integrated security"] = false, ["User ID"] = susername, ["server"] = sserver, ["Password"] = unencryptedpwd,
-                ["persist security info"] = false, ["Database"] = sdb, ["Connect Timeout"] = sdbTimeout }.ConnectionString;
+            ConnectionString = EmailReceiptsAddin.PrintReceipt.BuildConnectionString(susername, unencryptedpwd, sserver, sdb, sdbTimeout);
             try
             {
                 RegistryKey rk = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Retail Management System\Add Ins\RMSEmailReceiptsConfig");

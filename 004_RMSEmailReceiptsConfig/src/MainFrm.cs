@@ -320,9 +320,7 @@ namespace RMSEmailReceiptsConfig
 
         void UpdateConnectionString()
         {
-            // The builder quotes a value holding ';', '=' or quotes, so it stays one value.
-            ConnectionString = new System.Data.Common.DbConnectionStringBuilder { ["integrated security"] = false, ["User ID"] = susername, ["server"] = sserver, ["Password"] = unencryptedpwd,
-                ["persist security info"] = false, ["Database"] = sdb, ["Connect Timeout"] = sdbTimeout }.ConnectionString;
+            ConnectionString = PrintReceipt.BuildConnectionString(susername, unencryptedpwd, sserver, sdb, sdbTimeout);
         }
 
         /// <summary>

@@ -368,10 +368,17 @@ namespace EmailReceiptsAddin {
                 MessageBox.Show(ex.Message, AddinName);
                 return false;
             }
-            // The builder quotes a value holding ';', '=' or quotes, so it stays one value.
-            ConnectionString = new System.Data.Common.DbConnectionStringBuilder { ["integrated security"] = false, ["User ID"] = sRMSUser, ["server"] = sInstance,
-                ["Password"] = sRMSPass, ["persist security info"] = false, ["Database"] = sDatabase, ["Connect Timeout"] = sTimeout }.ConnectionString;
+            ConnectionString = BuildConnectionString(sRMSUser, sRMSPass, sInstance, sDatabase, sTimeout);
             return true;
+        }
+
+        /// <summary>
+        /// The SQL Server connection string for these values, also used by the configuration program.
+        /// The builder quotes a value holding ';', '=' or quotes, so it stays one value.
+        /// </summary>
+        public static string BuildConnectionString(string sUser, string sPassword, string sServer, string sDatabase, string sTimeout) {
+            return new System.Data.Common.DbConnectionStringBuilder { ["integrated security"] = false, ["User ID"] = sUser, ["server"] = sServer,
+                ["Password"] = sPassword, ["persist security info"] = false, ["Database"] = sDatabase, ["Connect Timeout"] = sTimeout }.ConnectionString;
         }
 
     }
