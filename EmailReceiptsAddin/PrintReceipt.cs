@@ -318,40 +318,40 @@ namespace EmailReceiptsAddin {
                 RegistryKey rk = Registry.LocalMachine.OpenSubKey("SOFTWARE");
                 if (rk == null)
                     throw new Exception("There appears to be a serious problem in the registry. Cannot load registry settings.");
-                RegistryKey rk3 = rk.OpenSubKey("Microsoft").OpenSubKey("Retail Management System");
-                if (rk3 == null)
+                RegistryKey rkRMS = rk.OpenSubKey("Microsoft").OpenSubKey("Retail Management System");
+                if (rkRMS == null)
                     throw new Exception("There appears to be a problem in the registry. Cannot load registry settings.");
-                RegistryKey rk4 = rk3.OpenSubKey("Add Ins");
-                if (rk4 == null)
+                RegistryKey rkAddIns = rkRMS.OpenSubKey("Add Ins");
+                if (rkAddIns == null)
                     throw new Exception("Program not yet configured.");
-                RegistryKey rk5 = rk4.OpenSubKey("RMSEmailReceiptsConfig");
-                if (rk5 == null)
+                RegistryKey rkConfig = rkAddIns.OpenSubKey("RMSEmailReceiptsConfig");
+                if (rkConfig == null)
                     throw new Exception("Program not yet configured.");
 
                 // Every value is required; each missing one clears bSuccess so all are checked
                 // before one error is raised.
-                object oVal = rk5.GetValue("RMS Password");
+                object oVal = rkConfig.GetValue("RMS Password");
                 if (oVal != null)
                     sRMSPass = SydaNia.Lib.Decode((string) oVal);
                 else
                     bSuccess = false;
 
-                oVal = rk5.GetValue("RMS Username");
+                oVal = rkConfig.GetValue("RMS Username");
                 if (oVal != null)
                     sRMSUser = (string) oVal;
                 else
                     bSuccess = false;
-                oVal = rk5.GetValue("RMS Instance");
+                oVal = rkConfig.GetValue("RMS Instance");
                 if (oVal != null)
                     sInstance = (string) oVal;
                 else
                     bSuccess = false;
-                oVal = rk5.GetValue("RMS Database");
+                oVal = rkConfig.GetValue("RMS Database");
                 if (oVal != null)
                     sDatabase = (string) oVal;
                 else
                     bSuccess = false;
-                oVal = rk5.GetValue("DB Timeout");
+                oVal = rkConfig.GetValue("DB Timeout");
                 // Defaults to 30 seconds, but a missing value still fails the whole load through
                 // bSuccess.
                 sTimeout = "30";

@@ -156,7 +156,7 @@ namespace HooksIn
             if (bPosFound)
                 System.Threading.Thread.Sleep(2500);
 
-            RegistryKey k, c;
+            RegistryKey k;
             k = Registry.LocalMachine.OpenSubKey("SOFTWARE");
             if (k == null)
             {
@@ -175,8 +175,8 @@ namespace HooksIn
             try
             {
                 RegistryKey rms = k.OpenSubKey("Retail Management System", true);
-                RegistryKey newKey1 = rms.CreateSubKey("Add Ins");
-                RegistryKey newKey2 = newKey1.CreateSubKey(dllName);
+                RegistryKey addIns = rms.CreateSubKey("Add Ins");
+                addIns.CreateSubKey(dllName);
             }
             catch { }
 

@@ -23,8 +23,8 @@ namespace HooksOut
                 }
                 catch
                 {
-                };
-            };
+                }
+            }
 
             bool waitbit = false;
             Process[] proc;
@@ -38,7 +38,7 @@ namespace HooksOut
                     proc[0].Kill();
                     proc[0].WaitForExit();
                     waitbit = true;
-                };
+                }
             }
 
             proc = Process.GetProcessesByName("SOMANAGER");
@@ -50,7 +50,7 @@ namespace HooksOut
                     proc[0].Kill();
                     proc[0].WaitForExit();
                     waitbit = true;
-                };
+                }
             }
 
             if (waitbit)
@@ -61,7 +61,7 @@ namespace HooksOut
             {
                 MessageBox.Show("There appears to be a serious problem in the registry. Cannot load registry settings.");
                 return;
-            };
+            }
             Key = Key.OpenSubKey("Microsoft");
             if (Key == null)
             {
@@ -81,60 +81,60 @@ namespace HooksOut
                 return;
             }
             // Opened writable because RemoveHook rewrites subkeys and Count.
-            RegistryKey AddinKey = Key.OpenSubKey("Hooks", true);
+            RegistryKey HooksKey = Key.OpenSubKey("Hooks", true);
             // Without a Hooks key there is nothing to remove.
-            int count = AddinKey == null ? 0 : Convert.ToInt32((string)AddinKey.GetValue("Count"));
+            int count = HooksKey == null ? 0 : Convert.ToInt32((string)HooksKey.GetValue("Count"));
             for (int i = 0; i < count; i++)
             {
                 // Hook subkeys are named by their index padded to three digits, so 7 becomes
                 // "007".
-                string number = (i).ToString().PadLeft(3, '0');
-                RegistryKey Check = AddinKey.OpenSubKey(number);
+                string number = i.ToString().PadLeft(3, '0');
+                RegistryKey Check = HooksKey.OpenSubKey(number);
                 if (((string)Check.GetValue("Caption")).Contains(progname))
                 {
-                    RemoveHook(AddinKey, i);
-                };
-            };
+                    RemoveHook(HooksKey, i);
+                }
+            }
 
             if (prompt)
                 MessageBox.Show("RMS Registry Hooks Removed");
         }
 
-        static void RemoveHook(RegistryKey addinkey, int number)
+        static void RemoveHook(RegistryKey hooksKey, int number)
         {
-            int Count = Convert.ToInt32((string)addinkey.GetValue("Count"));
+            int Count = Convert.ToInt32((string)hooksKey.GetValue("Count"));
 
-            string n = (number).ToString().PadLeft(3, '0');
-            RegistryKey Target = addinkey.OpenSubKey(n, true);
+            string n = number.ToString().PadLeft(3, '0');
+            RegistryKey Target = hooksKey.OpenSubKey(n, true);
 
             // Walks from the highest slot down and moves only the first entry that is not the
             // add-in's into the gap. For example, with Count 5 and slot 001 removed, slot 004 is
             // copied into 001 if its caption lacks progname.
             for (int i = Count - 1; i > number; i--)
             {
-                string newnum = (i).ToString().PadLeft(3, '0');
-                RegistryKey From = addinkey.OpenSubKey(newnum, true);
+                string newnum = i.ToString().PadLeft(3, '0');
+                RegistryKey From = hooksKey.OpenSubKey(newnum, true);
                 // A missing subkey ends the method before Count is lowered.
                 if (From == null)
                     return;
 
                 if (!((string)From.GetValue("Caption")).Contains(progname))
                 {
-                    foreach (string valueNames in From.GetValueNames())
+                    foreach (string valueName in From.GetValueNames())
                     {
-                        Target.SetValue(valueNames, From.GetValue(valueNames));
+                        Target.SetValue(valueName, From.GetValue(valueName));
                         // The vacated source is blanked rather than deleted: HookType and
                         // Parameter become "0" and every other value becomes "".
-                        if (valueNames == "HookType" || valueNames == "Parameter")
-                            From.SetValue(valueNames, "0");
+                        if (valueName == "HookType" || valueName == "Parameter")
+                            From.SetValue(valueName, "0");
                         else
-                            From.SetValue(valueNames, "");
+                            From.SetValue(valueName, "");
                     }
                     break;
                 }
             }
             // Count drops by one whether or not an entry was moved.
-            addinkey.SetValue("Count", (Count - 1).ToString());
+            hooksKey.SetValue("Count", (Count - 1).ToString());
         }
     }
 }

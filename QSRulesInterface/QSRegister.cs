@@ -1,5 +1,3 @@
-using QSRulesInterface;
-
 namespace QSRulesInterface
 {
 	public class QSRegister

@@ -189,7 +189,7 @@ namespace RMSEmailReceiptsConfig
                 }
 
                 Cursor.Current = Cursors.WaitCursor;
-                Boolean useTran = false;
+                Boolean bConnected = false;
                 try
                 {
                     conn2.Open();
@@ -198,18 +198,18 @@ namespace RMSEmailReceiptsConfig
                     // success; any exception counts as failure.
                     cmd2.CommandText = "SELECT top 1 * FROM sysobjects";
                     SqlDataReader reader = cmd2.ExecuteReader();
-                    useTran = reader.HasRows;
+                    bConnected = reader.HasRows;
                     reader.Close();
                 }
                 catch (Exception)
                 {
-                    useTran = false;
+                    bConnected = false;
                 }
                 finally
                 {
                     conn2.Close();
                 }
-                if (useTran)
+                if (bConnected)
                 {
                     break;
                 }
@@ -492,15 +492,15 @@ namespace RMSEmailReceiptsConfig
             xdRDL.XmlResolver = null;
             xdRDL.LoadXml(sRDLContents);
 
-            XmlNodeList tableNodes = xdRDL.GetElementsByTagName("Image");
+            XmlNodeList imageNodes = xdRDL.GetElementsByTagName("Image");
             // A template without Image elements is left untouched.
-            if (tableNodes == null || tableNodes.Count == 0)
+            if (imageNodes == null || imageNodes.Count == 0)
             {
                 return;
             }
             XmlNode imageNodeToChange = null;
             XmlNode visibilityNode = null;
-            foreach (XmlNode xn in tableNodes)
+            foreach (XmlNode xn in imageNodes)
             {
                 if (xn.HasChildNodes)
                 {
@@ -579,17 +579,17 @@ namespace RMSEmailReceiptsConfig
             sRDLContents = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n";
 
             String sWritten = System.Text.Encoding.UTF8.GetString(memStream.ToArray());
-            Boolean gotAngle = false;
+            Boolean bPastFirstLine = false;
             for (int i = 0; i < sWritten.Length; i++)
             {
                 char c;
                 c = sWritten[i];
-                if (c == 10 && !gotAngle)
+                if (c == 10 && !bPastFirstLine)
                 {
-                    gotAngle = true;
+                    bPastFirstLine = true;
                     continue;
                 }
-                if (gotAngle)
+                if (bPastFirstLine)
                 {
                     sRDLContents += c;
                 }

@@ -26,15 +26,15 @@ namespace SydaNia
             // placeholder key
             byte[] keyBytes = new byte[16] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16 };
 
-            var TDans = new TripleDESCryptoServiceProvider()
+            var tripleDes = new TripleDESCryptoServiceProvider()
             {
                 Key = keyBytes,
                 Mode = CipherMode.ECB,
                 Padding = PaddingMode.PKCS7
             };
-            var eres = TDans.CreateEncryptor().TransformFinalBlock(bytesSalted, 0, bytesSalted.Length);
-            TDans.Clear();
-            return Convert.ToBase64String(eres, 0, eres.Length);
+            var encoded = tripleDes.CreateEncryptor().TransformFinalBlock(bytesSalted, 0, bytesSalted.Length);
+            tripleDes.Clear();
+            return Convert.ToBase64String(encoded, 0, encoded.Length);
         }
 
         public static string Decode(string instr)
@@ -55,17 +55,17 @@ namespace SydaNia
             // placeholder key
             byte[] keyBytes = new byte[16] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16 };
 
-            var TDans = new TripleDESCryptoServiceProvider()
+            var tripleDes = new TripleDESCryptoServiceProvider()
             {
                 Key = keyBytes,
                 Mode = CipherMode.ECB,
                 Padding = PaddingMode.PKCS7
             };
-            var eres = TDans.CreateDecryptor().TransformFinalBlock(bytesToDecode, 0, bytesToDecode.Length);
-            TDans.Clear();
+            var decoded = tripleDes.CreateDecryptor().TransformFinalBlock(bytesToDecode, 0, bytesToDecode.Length);
+            tripleDes.Clear();
 
-            byte[] saltedRemoved = new byte[eres.Length - saltLength];
-            Buffer.BlockCopy(eres, 0, saltedRemoved, 0, eres.Length - saltLength);
+            byte[] saltedRemoved = new byte[decoded.Length - saltLength];
+            Buffer.BlockCopy(decoded, 0, saltedRemoved, 0, decoded.Length - saltLength);
             return Encoding.UTF8.GetString(saltedRemoved);
         }
    }
