@@ -91,7 +91,7 @@ namespace RMSEmailReceiptsConfig
                 Object o = subKey.GetValue("RMS Password");
                 if (o != null)
                 {
-                    unencryptedpwd = SydaNia.Lib.Decode(((String)o));
+                    unencryptedpwd = SydaNia.Lib.Decode((String)o);
                 }
                 else
                 {
@@ -100,7 +100,7 @@ namespace RMSEmailReceiptsConfig
                 o = subKey.GetValue("RMS Username");
                 if (o != null)
                 {
-                    susername = ((String)o);
+                    susername = (String)o;
                 }
                 else
                 {
@@ -109,7 +109,7 @@ namespace RMSEmailReceiptsConfig
                 o = subKey.GetValue("RMS Instance");
                 if (o != null)
                 {
-                    sserver = ((String)o);
+                    sserver = (String)o;
                 }
                 else
                 {
@@ -118,7 +118,7 @@ namespace RMSEmailReceiptsConfig
                 o = subKey.GetValue("RMS Database");
                 if (o != null)
                 {
-                    sdb = ((String)o);
+                    sdb = (String)o;
                 }
                 else
                 {
@@ -129,7 +129,7 @@ namespace RMSEmailReceiptsConfig
                 o = subKey.GetValue("DB Timeout");
                 if (o != null)
                 {
-                    sdbTimeout = ((String)o);
+                    sdbTimeout = (String)o;
                 }
                 else
                 {
